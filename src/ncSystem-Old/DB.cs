@@ -1,11 +1,9 @@
 using System;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using System.Data;
-using System.Media;
 using System.Security.Cryptography;
 
 namespace ncSystem
@@ -105,8 +103,6 @@ namespace ncSystem
 
         //SQL Stuff
         static public SqlConnection connSQL = new SqlConnection();
-        static SqlDataReader sqldr;
-        static SqlCommand sqlcommand;
 
         #region Methods
         #region dbase stuff
