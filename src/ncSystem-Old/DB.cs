@@ -234,7 +234,6 @@ namespace ncSystem
         }
         static public bool DBFieldOK(string lSQL, int lSize)
         {
-            String lTable;
             String lName;
             bool lresult = false;
             OleDbCommand j_cmd2 = new OleDbCommand(lSQL, j_conn);
@@ -244,7 +243,6 @@ namespace ncSystem
             {
                 foreach (DataColumn jDataCol in jDataTable.Columns)
                 {
-                    lTable = jDataRow[jDataCol].ToString().ToUpper();
                     lName = jDataCol.ColumnName.ToUpper();
                     if (lName == "COLUMNSIZE")
                     {
@@ -257,7 +255,6 @@ namespace ncSystem
         }
         static public int DBFieldLength(string lField, string lTable)
         {
-            string lTable2;
             string lName;
             string SQL = "select " + lField + " from " + lTable;
             int lSize = -1;
@@ -268,7 +265,6 @@ namespace ncSystem
             {
                 foreach (DataColumn jDataCol in jDataTable.Columns)
                 {
-                    lTable2 = jDataRow[jDataCol].ToString().ToUpper();
                     lName = jDataCol.ColumnName.ToUpper();
                     if (lName == "COLUMNSIZE")
                     {
@@ -331,7 +327,7 @@ namespace ncSystem
             try
             {
                 OleDbCommand jCmd = new OleDbCommand(lSQL, j_conn);
-                int iret = jCmd.ExecuteNonQuery();
+                jCmd.ExecuteNonQuery();
                 return "";
             }
             catch (Exception jex)
@@ -345,7 +341,7 @@ namespace ncSystem
             {
                 OleDbCommand jCmd = new OleDbCommand(lSQL, j_conn);
                 foreach (string lValue in lValues) jCmd.Parameters.AddWithValue("?", lValue ?? "");
-                int iret = jCmd.ExecuteNonQuery();
+                jCmd.ExecuteNonQuery();
                 return "";
             }
             catch (Exception jex)
@@ -399,8 +395,7 @@ namespace ncSystem
             String lDB;
 
             lDB = DB.ToLower();
-            string extraSQL = "";
-            extraSQL = ";Jet OLEDB:Database Password = " + Gen.Encrypt2Text(db2) + ";";
+            string extraSQL = ";Jet OLEDB:Database Password = " + Gen.Encrypt2Text(db2) + ";";
             connString = "PROVIDER=Microsoft.ACE.OLEDB.12.0;Data Source=" + DB + extraSQL;
             try
             {
@@ -441,7 +436,7 @@ namespace ncSystem
             try
             {
                 SqlCommand jCmd = new SqlCommand(lSQL, connSQL);
-                int iret = jCmd.ExecuteNonQuery();
+                jCmd.ExecuteNonQuery();
                 return "";
             }
             catch (Exception jex)
@@ -455,7 +450,7 @@ namespace ncSystem
             {
                 SqlCommand jCmd = new SqlCommand(lSQL, connSQL);
                 for (int i = 0; i < lValues.Length; i++) jCmd.Parameters.AddWithValue("@p" + i.ToString(), lValues[i] ?? "");
-                int iret = jCmd.ExecuteNonQuery();
+                jCmd.ExecuteNonQuery();
                 return "";
             }
             catch (Exception jex)
