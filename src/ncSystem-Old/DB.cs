@@ -389,13 +389,13 @@ namespace ncSystem
                 return false;
             }
         }
-        static public bool DBConn(string DB, string db2)
+        static public bool DBConn(string DB, string lStoredPwd)
         {
             String connString;
             String lDB;
 
             lDB = DB.ToLower();
-            string extraSQL = ";Jet OLEDB:Database Password = " + Gen.Encrypt2Text(db2) + ";";
+            string extraSQL = ";Jet OLEDB:Database Password = " + Gen.Encrypt2Text(lStoredPwd) + ";";
             connString = "PROVIDER=Microsoft.ACE.OLEDB.12.0;Data Source=" + DB + extraSQL;
             try
             {
